@@ -19,7 +19,7 @@ public class PitTrigger : MonoBehaviour {
 			PegController peg = go.GetComponent<PegController>();
 
 			// Only cubes fill a pit; other pegs fall through and are destroyed after two seconds.
-			if(peg.type != PegType.Cube) {
+			if(peg.type != PegController.Type.Cube) {
 				Fall(go);
 				Destroy(go, 2f);
 			}else {
