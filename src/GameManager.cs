@@ -72,6 +72,8 @@ public class GameManager : MonoBehaviour {
 
     private void Update()
     {
+        if (levelTimer)
+            levelTime += Time.deltaTime;
 
         // The board is cleared once no pegs are left outside the menu while play is unlocked.
         if (pegCount <= 0 && !gameLock && !inMenu)
@@ -148,6 +150,7 @@ public class GameManager : MonoBehaviour {
         levelTimer = false;
         gameLock = true;
 
+        calculateScore();
 
         audioManager.play(levelSuccessSfx, randomize: false, low: 0.75f, high: 1.25f);
         StartCoroutine("StartLevelChange");
@@ -158,7 +161,7 @@ public class GameManager : MonoBehaviour {
 
         // curLevel counts build indices, and level entries appear to start at index 2, so entry
         // curLevel−2 is the one just cleared.
-        if(levelData.Count > curLevel) { 
+        if(levelData.Count >= curLevel) { 
             levelData[curLevel - 2].complete = true;
             levelData[curLevel - 1].active = true;
         }

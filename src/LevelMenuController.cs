@@ -29,7 +29,7 @@ public class LevelMenuController : MonoBehaviour {
 
             // Inactive levels still get a button, but it cannot be clicked.
             if (!level.active) bttn.interactable = false;
-            if (level.id == GameManager.instance.curLevel + 2) bttn.Select();
+            if (level.id + 2 == GameManager.instance.curLevel) bttn.Select();
         });
     }
 

@@ -53,6 +53,10 @@ public class PlayerController : MonoBehaviour {
                 Move(h, 0);
             else if (v != 0 && h == 0)
                 Move(0, v);
+            else if (Input.GetMouseButtonDown(0))
+                MouseMove();
+            else if (Input.touchCount > 0)
+                TouchMove();
         }
     }
 

@@ -38,8 +38,8 @@ public class SettingsPanelController : MonoBehaviour {
 	/// scene so menus reflect it.
 	/// </summary>
 	public void DataClear() {
-		if(File.Exists(Application.persistentDataPath + "/playerInfo.dat")) {
-			File.Delete(Application.persistentDataPath + "/playerInfo.dat");
+		if(File.Exists(Application.persistentDataPath + "/playerInfo.json")) {
+			File.Delete(Application.persistentDataPath + "/playerInfo.json");
 			// curLevel 0 makes Play start at scene 2.
 			GameManager.instance.curLevel = 0;
 			foreach(GameManager.LevelData l in GameManager.instance.levelData) {

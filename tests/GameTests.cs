@@ -56,7 +56,7 @@ public class GameTests
         screens = Play([Pair, Pair, Pair], "press Continue", "escape", "press Level Select");
         Assert.Contains("[CONTINUE]", screens[0]);
         Assert.Contains("== scene 3", screens[1]);
-        Assert.Contains("[LEVEL 2]\n", screens[3]);
+        Assert.DoesNotContain("[LEVEL 2] locked", screens[3]);
         Assert.Contains("[LEVEL 3] locked", screens[3]);
     }
 
@@ -106,11 +106,15 @@ public class GameTests
     }
 
     [Fact]
-    public void ClearDataAsksFirst()
+    public void ClearDataAsksFirstThenClearsTheSave()
     {
-        string[] screens = Play([Pair], "press Settings", "press Clear Data", "press No");
+        Play([Pair, Pair], "press Play", "right", "right");
+        string[] screens = Play([Pair, Pair], "press Settings", "press Clear Data", "press No", "press Clear Data", "press Yes");
+        Assert.Contains("[CONTINUE]", screens[0]);
         Assert.Contains("[Yes]", screens[2]);
         Assert.DoesNotContain("[Yes]", screens[3]);
+        Assert.Contains("[PLAY]", screens[5]);
+        Assert.Contains("[PLAY]", Play([Pair, Pair])[0]);
     }
 
     [Fact]
@@ -210,5 +214,32 @@ public class GameTests
         string leaving = screens[2].Split("== scene 3")[0];
         Assert.Contains("blast off", leaving);
         Assert.DoesNotContain("#", leaving);
+    }
+
+    [Fact]
+    public void ClearingTheBoardScoresTheTimeBonusAndPairs()
+    {
+        Assert.Contains("SCORE: 99250", Play([Pair, Pair], "press Play", "wait 20", "right", "right")[4]);
+    }
+
+    [Fact]
+    public void AClickOrATouchBesideThePlayerMovesItOneCell()
+    {
+        Assert.Contains("#...P.#", Play([Field], "press Play", "click 3 1")[2]);
+        Assert.Contains("x  4 #..P..#", Play([Field], "press Play", "touch 4 3")[2]);
+    }
+
+    [Fact]
+    public void ClearingTheSecondToLastLevelUnlocksTheLast()
+    {
+        string[] screens = Play([Pair, Pair, Pair], "press Play", "right", "right", "right", "right", "escape", "press Level Select");
+        Assert.Contains("[LEVEL 3]", screens[7]);
+        Assert.DoesNotContain("[LEVEL 3] locked", screens[7]);
+    }
+
+    [Fact]
+    public void LevelSelectSelectsTheCurrentLevel()
+    {
+        Assert.Contains("[LEVEL 2] selected", Play([Pair, Pair], "press Play", "right", "right", "escape", "press Level Select")[5]);
     }
 }
