@@ -375,11 +375,12 @@ static class Program
         world.AddComponent<World>().worldMove = Clips("world slide");
         world.AddComponent<AudioSource>();
         GameObject pegHolder = Make("PEGS");
+        int cols = map.Max(l => l.Length);
         for (int r = 0; r < map.Length; r++)
             for (int c = 0; c < map[r].Length; c++)
             {
                 char ch = map[r][c];
-                var cell = new Vector3(map.Length - 1 - r, 0, map.Max(l => l.Length) - 1 - c);
+                var cell = new Vector3(map.Length - 1 - r, 0, cols - 1 - c);
                 var above = new Vector3(cell.x, 1, cell.z);
                 if (ch == ' ')
                     continue;
