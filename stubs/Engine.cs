@@ -259,6 +259,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Calls the method on each behaviour of the object that has it.</summary>
+        internal static void Broadcast(GameObject g, string name, params object[] args) =>
+            g.components.OfType<MonoBehaviour>().ToList().ForEach(b => Call(b, name, args));
+
         internal static void Run(MonoBehaviour owner, IEnumerator body)
         {
             var r = new Routine { owner = owner, body = body };
@@ -294,7 +298,7 @@ namespace UnityEngine
                     if (!Physics.Overlap(t, o))
                         touching.Remove((t, o));
                     else if (touching.Add((t, o)))
-                        t.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => Call(b, "OnTriggerEnter", o));
+                        Broadcast(t.gameObject, "OnTriggerEnter", o);
                 }
         }
 

@@ -70,8 +70,7 @@ public static class iTween
     {
         GameObject target = tw.args[name + "target"] as GameObject ?? tw.go;
         if (tw.args[name] is string method && target)
-            foreach (MonoBehaviour b in target.components.OfType<MonoBehaviour>().ToList())
-                Engine.Call(b, method, value);
+            Engine.Broadcast(target, method, value);
     }
 
     internal static void Step()
