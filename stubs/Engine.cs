@@ -353,7 +353,7 @@ namespace UnityEngine
                     return list;
             }
             Type type = v.GetType();
-            if (!type.IsClass || type == typeof(string) || !type.IsSerializable)
+            if (!type.IsClass || type == typeof(string) || !type.IsDefined(typeof(SerializableAttribute)))
                 return v;
             object data = Activator.CreateInstance(type);
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
