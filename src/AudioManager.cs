@@ -21,10 +21,10 @@ public class AudioManager : MonoBehaviour {
     
     private void Start()
     {
-        // A missing bgmVolume key reads as 0, which mutes the music.
-        musicSource.volume = PlayerPrefs.GetFloat("bgmVolume");
+        // A missing bgmVolume key reads as the inspector's maxBgmVolume.
+        musicSource.volume = PlayerPrefs.GetFloat("bgmVolume", maxBgmVolume / 100);
         // Stored from 0 to 1; kept here scaled to 0–100, so fadeIn divides by 100.
-        maxBgmVolume = PlayerPrefs.GetFloat("bgmVolume") * 100;
+        maxBgmVolume = PlayerPrefs.GetFloat("bgmVolume", maxBgmVolume / 100) * 100;
     }
 
     public void play(AudioClip[] clips, float delay = 0, bool randomize = true, float low = lowPitchRange, float high = highPitchRange)

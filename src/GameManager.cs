@@ -79,14 +79,14 @@ public class GameManager : MonoBehaviour {
         if (pegCount <= 0 && !gameLock && !inMenu)
             Victory();
 
-        if (Input.GetKeyUp("escape"))
+        if (Input.GetKeyUp("escape") && pauseScreen)
         {
             gameIsPaused = !gameIsPaused;
             pauseScreen.PauseScreenStart();
         }
 
-        // The v key forces an immediate victory.
-        if (Input.GetKeyUp("v"))
+        // The v key forces an immediate victory while play is unlocked outside the menu.
+        if (Input.GetKeyUp("v") && !gameLock && !inMenu)
             Victory();
 
     }

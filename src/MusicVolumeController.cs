@@ -10,7 +10,7 @@ public class MusicVolumeController : MonoBehaviour {
 	void Start () {
 		slider = GetComponent<Slider>();
 		// The stored value is 0 to 1, while the slider callback receives 0 to 100.
-		slider.normalizedValue = PlayerPrefs.GetFloat("bgmVolume");
+		slider.normalizedValue = PlayerPrefs.GetFloat("bgmVolume", GameManager.instance.audioManager.maxBgmVolume / 100);
 		display = bgmVolumeDisplay.GetComponent<Text>();
 		display.text = DisplayText();
 	}

@@ -39,7 +39,7 @@ public class PitTrigger : MonoBehaviour {
 		iTween.MoveTo(go, iTween.Hash("y", 0f, "z", Mathf.Ceil(transform.position.z), "x", Mathf.Ceil(transform.position.x), "delay", 0.1f, "time", 0.1f, "easetype", "easeInCubic"));
 
 		//When dropped in the pit, the cube is moved under the "WORLD" object, keeping its orientation
-		ChildCubeToWorld(go.transform.parent);
+		ChildCubeToWorld(go.transform);
 		// Removes this pit trigger so nothing else drops into the filled hole.
 		Destroy(gameObject);
 		// The filled hole is now tagged as floor.

@@ -34,7 +34,7 @@ namespace UnityEngine
             : new Dictionary<string, float>();
 
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static float GetFloat(string key) => Prefs.TryGetValue(key, out float v) ? v : 0;
+        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out float v) ? v : defaultValue;
         public static int GetInt(string key) => (int)GetFloat(key);
         public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static void SetInt(string key, int value) => Prefs[key] = value;

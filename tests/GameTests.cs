@@ -38,7 +38,8 @@ public class GameTests
         Assert.Contains("[PLAY]", screens[0]);
         Assert.Contains("Version: 0.7.5", screens[0]);
         Assert.Contains("Heading x=0 y=0", screens[0]);
-        Assert.Contains("music: main theme", screens[0]);
+        Assert.Contains("music: main theme at 0.80", screens[0]);
+        Assert.Contains("Music: 80", screens[0]);
         Assert.Contains("title shapes:", screens[1]);
     }
 
@@ -179,6 +180,14 @@ public class GameTests
         Assert.Contains("== scene 0", screens[4]);
         Assert.EndsWith("quit\n", screens[5]);
         Assert.EndsWith("quit\n", Play([Pair], "press Play", "v", "press Quit")[3]);
+    }
+
+    [Fact]
+    public void TheVKeyDoesNothingOutsideALevel()
+    {
+        string[] screens = Play([Pair, Pair, Pair], "press Play", "right", "right", "escape", "press Level Select", "v");
+        Assert.Contains("== scene 1", screens[6]);
+        Assert.DoesNotContain("level cleared", screens[6]);
     }
 
     [Fact]
