@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour {
     public GameObject CreateWall(Vector3 pos)
     {
 
-        GameObject blockObject = Instantiate(solidBlock, pos, Quaternion.identity) as GameObject;
+        GameObject blockObject = Instantiate(solidBlock, pos, Quaternion.identity);
         blockObject.transform.SetParent(world.transform);
 
         return blockObject;

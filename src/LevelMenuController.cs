@@ -9,10 +9,9 @@ public class LevelMenuController : MonoBehaviour {
     void Start() {
         // Builds one button per level entry under this grid, in list order.
         List<GameManager.LevelData> levelDataList = GameManager.instance.levelData;
-        RectTransform gridPanel = GetComponent<RectTransform>();
 
         levelDataList.ForEach(level => {
-            GameObject button = Instantiate(buttonPrefab) as GameObject;
+            GameObject button = Instantiate(buttonPrefab);
             button.transform.SetParent(this.transform);
 
             Button bttn = button.GetComponent<Button>();

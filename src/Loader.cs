@@ -13,7 +13,7 @@ public class Loader : MonoBehaviour {
     {
         if (GameManager.instance == null)
         {
-            GameObject gmInstance = Instantiate(gameManager) as GameObject;
+            GameObject gmInstance = Instantiate(gameManager);
             gmInstance.name = "GAME MANAGER";
         }
 

@@ -82,7 +82,7 @@ public class PegSpawner : MonoBehaviour {
 
         SetPreviewsOff();
 
-        GameObject newPeg = Instantiate(pegs[curPegId], transform.position, Quaternion.identity) as GameObject;
+        GameObject newPeg = Instantiate(pegs[curPegId], transform.position, Quaternion.identity);
 
         newPeg.transform.SetParent(pegsObject.transform);
 

@@ -221,7 +221,7 @@ public class PlayerController : MonoBehaviour {
         GameManager.instance.audioManager.play(sfx_playerBlastOff, randomize: true, low: 0.75f, high: 1.25f);
 
         //Instantiate DUST PUFF GFX
-        GameObject blastOff = Instantiate(GameManager.instance.particleManager.blastOff, this.transform.position, Quaternion.identity) as GameObject;
+        GameObject blastOff = Instantiate(GameManager.instance.particleManager.blastOff, this.transform.position, Quaternion.identity);
 
         Instantiate(GameManager.instance.particleManager.dropIn, this.transform.position, Quaternion.Euler(-90, 0, 0));
 

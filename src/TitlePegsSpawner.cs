@@ -30,7 +30,7 @@ public class TitlePegsSpawner : MonoBehaviour {
 
 			// Spawns 25 units up so the shapes fall in from above.
 			Vector3 shapePos = new Vector3(x, 25f, z);
-			GameObject shape = Instantiate(shapes[Random.Range(0, shapes.Length)], shapePos, Quaternion.identity) as GameObject;
+			Instantiate(shapes[Random.Range(0, shapes.Length)], shapePos, Quaternion.identity);
 		}
     }
 }
